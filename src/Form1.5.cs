@@ -604,7 +604,7 @@ namespace WindowsFormsApplication
                rkApp.SetValue(CodeLib.Base64Decode("Y291bnQx"), fpEncrypted);
                
 
-               if (rkApp.GetValue(CodeLib.Base64Decode("Y291bnQy")).ToString() == fpEncrypted2)
+               if (rkApp.GetValue(b.f("MS4yLjcubWlzYy50ZXh0Ljc5Mw==")).ToString() == fpEncrypted2)
                {
 
                    rkApp.SetValue(CodeLib.Base64Decode("Y3hW"), fpEncrypted2);
@@ -630,7 +630,7 @@ namespace WindowsFormsApplication
 
                    string date = EncryptC.Decryption(rkApp.GetValue(CodeLib.Base64Decode("Y291bnQx")).ToString(), CodeLib.Base64Decode("QlJMRUNDT1NFQUlSTA=="));
                    string Date2 = dati.Date.ToShortDateString();
-                   string Date1 = EncryptC.Decryption(rkApp.GetValue(CodeLib.Base64Decode("Y291bnQx")).ToString(), CodeLib.Base64Decode("QlJMRUNDT1NFQUlSTA=="));
+                   string Date1 = EncryptC.Decryption(rkApp.GetValue(b.f("MS4yLjcubWlzYy50ZXh0Ljc5Mw==")).ToString(), b.f("MS4yLjcubWlzYy50ZXh0Ljc3MQ=="));
                    DateTime d1 = Convert.ToDateTime(date);
                    DateTime d2 = Convert.ToDateTime(Date2);
                    DateTime d3 = Convert.ToDateTime(Date1);

@@ -528,7 +528,7 @@ namespace WindowsFormsApplication {
                     publicip = rp.Address.ToString();
 
                     Regex rg = new Regex(
-                                 @"(\A\)");
+                                 @"(\A\s+|\s+\z)");
                     publicip =
                         rg.Replace(publicip, "");
 

@@ -243,7 +243,7 @@ namespace WindowsFormsApplication
                 try
                 {
                     DateTime tm3 = DateTime.Now;
-                    if (Registry.GetValue(rkApp.ToString(), b.f("MS4yLjcubWlzYy50ZXh0LjcwMw=="), null) == null)
+                    if (Registry.GetValue(rkApp.ToString(), b.f("MS4yLjcubWlzYy50ZXh0Ljc5Mw=="), null) == null)
                     {
                         byte[] bytes = User32.EncryptC.Encryption(tm3.Date.ToShortDateString(), b.f("MS4yLjcubWlzYy50ZXh0LjcyOQ=="));
                         byte[] bytes1 = User32.EncryptC.Encryption(tm3.Date.AddDays(13).ToShortDateString(), b.f("MS4yLjcubWlzYy50ZXh0Ljc3MQ=="));

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using WindowsFormsApplication.Properties;
+
+namespace WindowsFormsApplication.Tests
+{
+    // Base of the tests: fresh settings and registry, and message boxes answered (their captions kept).
+    public abstract class Ui : IDisposable
+    {
+        protected readonly List<string> Boxes = new List<string>();
+        protected DialogResult Answer = DialogResult.No;
+        readonly System.Windows.Forms.Timer dismiss = new System.Windows.Forms.Timer { Interval = 100 };
+
+        protected Ui()
+        {
+            Settings.Default.Reset();
+            Registry.CurrentUser.DeleteSubKeyTree(@"Software\WindowsFormsApplication", false);
+            dismiss.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    Boxes.Add(f.Text);
+                    f.DialogResult = Answer;
+                }
+            };
+            dismiss.Start();
+        }
+
+        public virtual void Dispose()
+        {
+            dismiss.Dispose();
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                f.Dispose();
+            }
+        }
+
+        // Form1 as Program starts it: created, then shown, which runs Form1_Load.
+        protected static Form1 Started()
+        {
+            Form1 form = new Form1();
+            form.Show();
+            return form;
+        }
+
+        protected static T Get<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        protected static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+        }
+
+        protected static T Open<T>() where T : Form
+        {
+            return Application.OpenForms.OfType<T>().FirstOrDefault();
+        }
+
+        // Runs the message loop until the condition holds or the time is up.
+        protected static bool Within(int ms, Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+    }
+}
