@@ -109,6 +109,26 @@ namespace WindowsFormsApplication
             }
         }
 
+        // Wires a timer's Tick. Windows shows an exception thrown there in the exception dialog and the
+        // timer goes on; Mono lets it end the message loop and never fires that timer again.
+        static EventHandler Guarded(EventHandler tick)
+        {
+            return (sender, e) =>
+            {
+                try
+                {
+                    tick(sender, e);
+                }
+                catch (Exception ex)
+                {
+                    if (new ThreadExceptionDialog(ex).ShowDialog() == DialogResult.Abort)
+                    {
+                        Application.Exit();
+                    }
+                }
+            };
+        }
+
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         static extern IntPtr FindWindowEx(IntPtr parent, IntPtr childAfter, string className, string windowTitle);
 

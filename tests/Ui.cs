@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -22,7 +24,7 @@ namespace WindowsFormsApplication.Tests
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\WindowsFormsApplication", false);
             dismiss.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" || f is ThreadExceptionDialog).ToList())
                 {
                     Boxes.Add(f.Text);
                     f.DialogResult = Answer;
@@ -46,6 +48,27 @@ namespace WindowsFormsApplication.Tests
             Form1 form = new Form1();
             form.Show();
             return form;
+        }
+
+        protected static readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
+
+        // The lab (stubs/): the stand-in VPN, and ip(8) in the lab's namespace.
+        protected static void Run(string file, string args)
+        {
+            using (Process p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false }))
+            {
+                p.WaitForExit();
+            }
+        }
+
+        protected static void Vpn(string state)
+        {
+            Run(Path.Combine(Folder, "../../../../stubs/vpn"), state);
+        }
+
+        protected static string Link(string adapter)
+        {
+            return File.ReadAllText("/sys/class/net/" + adapter + "/operstate").Trim();
         }
 
         protected static T Get<T>(object o, string name)
