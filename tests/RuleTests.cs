@@ -10,7 +10,6 @@ namespace WindowsFormsApplication.Tests
         {
             base.Dispose();
             Run("ip", "route del 0.0.0.0/1");
-            Vpn("up");
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace WindowsFormsApplication.Tests
                 {
                     Assert.Same(form, Get<Control>(form, name).Parent);
                 }
-                Assert.Contains("MS4yLjcubWlzYy50ZXh0LjA=", Boxes);
+                Assert.Contains(Boxes, box => box.StartsWith("MS4yLjcubWlzYy50ZXh0LjA=: "));
                 Assert.False(Settings.Default.firststart);
                 Assert.False(Settings.Default.CallUpgrade);
             }

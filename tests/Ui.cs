@@ -26,7 +26,7 @@ namespace WindowsFormsApplication.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" || f is ThreadExceptionDialog).ToList())
                 {
-                    Boxes.Add(f.Text);
+                    Boxes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f));
                     f.DialogResult = Answer;
                 }
             };
@@ -40,6 +40,16 @@ namespace WindowsFormsApplication.Tests
             {
                 f.Dispose();
             }
+            foreach (Process p in Process.GetProcessesByName("openvpn"))
+            {
+                p.Kill();
+                Thread.Sleep(2500); // its watcher takes the VPN down within a second or two
+            }
+            File.WriteAllText(Path.Combine(Folder, "Other", "Programs.txt"), "");
+            Run("ip", "link set lan0 up");
+            Run("ip", "link set vpn0 up");
+            Run("ip", "route replace default via 10.0.2.2 dev lan0");
+            Vpn("up");
         }
 
         // Form1 as Program starts it: created, then shown, which runs Form1_Load.
@@ -61,9 +71,31 @@ namespace WindowsFormsApplication.Tests
             }
         }
 
+        protected static string Stub(string name)
+        {
+            return Path.GetFullPath(Path.Combine(Folder, "../../../../stubs", name));
+        }
+
+        // A folder of its own with an OpenVPN config file in it.
+        protected static string Config(string text)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "client.ovpn"), text);
+            return Path.Combine(dir, "client.ovpn");
+        }
+
+        protected static string Shared(string path)
+        {
+            using (StreamReader r = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                return r.ReadToEnd();
+            }
+        }
+
         protected static void Vpn(string state)
         {
-            Run(Path.Combine(Folder, "../../../../stubs/vpn"), state);
+            Run(Stub("vpn"), state);
         }
 
         protected static string Link(string adapter)

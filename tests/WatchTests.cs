@@ -9,18 +9,6 @@ namespace WindowsFormsApplication.Tests
     // The watch jobs, run in the lab: the VPN goes down and up under stubs/vpn.
     public class WatchTests : Ui
     {
-        readonly string programs = Path.Combine(Folder, "Other", "Programs.txt");
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.WriteAllText(programs, "");
-            Run("ip", "link set lan0 up");
-            Run("ip", "link set vpn0 up");
-            Run("ip", "route replace default via 10.0.2.2 dev lan0");
-            Vpn("up");
-        }
-
         [Fact]
         public void TaskModeStartsTheListedProgramsAndNotifiesADrop()
         {
@@ -28,7 +16,7 @@ namespace WindowsFormsApplication.Tests
             string program = marker + ".sh";
             File.WriteAllText(program, "#!/bin/sh\ntouch " + marker + "\n");
             Run("chmod", "+x " + program);
-            File.WriteAllText(programs, "marker\n" + program + "\nTrue\nTrue\n");
+            File.WriteAllText(Path.Combine(Folder, "Other", "Programs.txt"), "marker\n" + program + "\nTrue\nTrue\n");
             Settings.Default.customvpnb = true;
             Vpn("up");
             using (Form1 form = Started())
