@@ -1,4 +1,5 @@
 using System;
+using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
@@ -12,12 +13,11 @@ namespace WindowsFormsApplication
 
         public void data2()
         {
-            Form2 adapter = new Form2();
-            adapter.GetMACaddress();
-            adapter.Dispose();
+            NetworkInterface adapter = Form2.MainAdapter();
+            string mac = adapter == null ? "" : adapter.GetPhysicalAddress().ToString();
             using (SHA256 sha = SHA256.Create())
             {
-                byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + adapter.MACAddress));
+                byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + mac));
                 bin2hex = BitConverter.ToString(hash).Replace("-", "");
             }
         }
