@@ -48,7 +48,7 @@ namespace WindowsFormsApplication
             filel = Path.GetFileName(startpath2).Length + 1;
             startpath = startpath2.Substring(0, startpath2.Length - filel);
             rkApp = Registry.CurrentUser.CreateSubKey(@"Software\WindowsFormsApplication");
-            rkApp2 = Registry.CurrentUser.CreateSubKey(@"Software\WindowsFormsApplication");
+            rkApp2 = rkApp;
         }
 
         // Called back by the settings window (Form2.passControl).

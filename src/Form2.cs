@@ -25,7 +25,7 @@ namespace WindowsFormsApplication
 
         private void Form2_Load(object sender, EventArgs e)
         {
-            textBox8.Text = Environment.OSVersion.Version.Major >= 6 ? Settings.Default.predns : Settings.Default.predns2;
+            timer1_Tick(this, EventArgs.Empty);
             textBox3.Text = Settings.Default.altdns;
             textBox9.Text = Settings.Default.verurl1;
             textBox10.Text = Settings.Default.verurl2;
@@ -85,10 +85,16 @@ namespace WindowsFormsApplication
             return null;
         }
 
-        public void GetMACaddress()
+        // The main adapter's physical address, in the form dnsfix and getadapters compare with.
+        internal static string MainMAC()
         {
             NetworkInterface adapter = MainAdapter();
-            MACAddress = adapter == null ? "" : adapter.GetPhysicalAddress().ToString();
+            return adapter == null ? "" : adapter.GetPhysicalAddress().ToString();
+        }
+
+        public void GetMACaddress()
+        {
+            MACAddress = MainMAC();
         }
 
         // user.dat beside the OpenVPN config: user name and password, encrypted as openvpnlogin reads them.

@@ -1,5 +1,4 @@
 using System;
-using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
@@ -13,11 +12,9 @@ namespace WindowsFormsApplication
 
         public void data2()
         {
-            NetworkInterface adapter = Form2.MainAdapter();
-            string mac = adapter == null ? "" : adapter.GetPhysicalAddress().ToString();
             using (SHA256 sha = SHA256.Create())
             {
-                byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + mac));
+                byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + Form2.MainMAC()));
                 bin2hex = BitConverter.ToString(hash).Replace("-", "");
             }
         }
