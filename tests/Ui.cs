@@ -35,6 +35,9 @@ namespace WindowsFormsApplication.Tests
 
         public virtual void Dispose()
         {
+            // Pings and workers the program started still report to its closed windows: they land here,
+            // before the lab is restored, and not in the next test.
+            Within(3500, () => false);
             dismiss.Dispose();
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {

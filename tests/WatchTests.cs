@@ -37,6 +37,8 @@ namespace WindowsFormsApplication.Tests
         [Fact]
         public void NetworkModeCutsTheAdaptersOnADropAndRestoresThem()
         {
+            string log = Path.Combine(Folder, "Info", "logging.txt");
+            File.WriteAllText(log, "");
             Settings.Default.customvpnb = true;
             Vpn("up");
             using (Form1 form = Started())
@@ -44,9 +46,9 @@ namespace WindowsFormsApplication.Tests
                 Button network = Get<Button>(form, "button7");
                 network.PerformClick();
                 Vpn("down");
-                Assert.True(Within(5000, () => Settings.Default.networkoff));
+                Assert.True(Within(5000, () => File.ReadAllText(log).Contains("Update 'networkoff'")));
+                Assert.True(Settings.Default.networkoff);
                 Assert.Equal("down", Link("lan0"));
-                Assert.Contains("Update 'networkoff'", File.ReadAllText(Path.Combine(Folder, "Info", "logging.txt")));
 
                 network.PerformClick();
                 Assert.True(Within(10000, () => Link("lan0") == "up" && !Settings.Default.networkoff));
