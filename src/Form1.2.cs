@@ -32,7 +32,7 @@ namespace WindowsFormsApplication
                 {
                     counter++;
                 }
-                break;
+                if (counter == 2) break;
             }
             if (counter == 2)
             {
@@ -306,10 +306,7 @@ namespace WindowsFormsApplication
                                 string fileContent = read.ReadToEnd();
                                 read.Close();
                                 string recipeDesString = User32.EncryptC.Decryption(fileContent, "ENCRYPTION_KEY_PLACEHOLDER");
-                                StreamWriter FileCreate = new StreamWriter(path1);
-                                FileCreate.Write(recipeDesString);
-                                FileCreate.Close();
-                                StreamReader file8 = new StreamReader(path1);
+                                StringReader file8 = new StringReader(recipeDesString);
                                 while ((line = file8.ReadLine()) != null)
                                 {
                                     counter10++;
@@ -521,7 +518,7 @@ namespace WindowsFormsApplication
                 Properties.Settings.Default.stop = true;
                 Properties.Settings.Default.Save();
                 p2 = new Process();
-                ProcessStartInfo sinfo = new ProcessStartInfo(Path.GetFileName(Properties.Settings.Default.filename));
+                ProcessStartInfo sinfo = new ProcessStartInfo(Path.GetFileName(Properties.Settings.Default.filename), "--config \"" + Properties.Settings.Default.config + "\" --management 127.0.0.1 1337 --auth-nocache");
                 sinfo.WorkingDirectory = Path.GetDirectoryName(Properties.Settings.Default.filename);
                 sinfo.UseShellExecute = false;
                 sinfo.RedirectStandardInput = true;
@@ -534,7 +531,6 @@ namespace WindowsFormsApplication
                 p2.BeginOutputReadLine();
                 sw = p2.StandardInput;
                 sw.AutoFlush = true;
-                sw.WriteLine("--config" + " " + Properties.Settings.Default.config + " " + "--management 127.0.0.1 1337" + " " + "--auth-nocache");
                 Thread.Sleep(300);
                 sw.WriteLine(ovpnuser);
                 Thread.Sleep(300);

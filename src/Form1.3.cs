@@ -521,7 +521,7 @@ namespace WindowsFormsApplication
                 processanother.Arguments = args;
                 processanother.Verb = b.f("wűɭͣѲ");
                 processanother.CreateNoWindow = true;
-                processanother.UseShellExecute = false;
+                processanother.UseShellExecute = true;
 
                 Process aProcess = new Process();
                 aProcess.StartInfo = processanother;

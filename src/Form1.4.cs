@@ -492,6 +492,7 @@ namespace WindowsFormsApplication
 
             foreach (Process controlprocess in controlprocessCollection2)
             {
+                if (controlprocess.Id == Process.GetCurrentProcess().Id) continue;
                 try
                 {
                     if (MessageBox.Show("Maybe the 'vpnsetup.ps1' is hung." + Environment.NewLine + Environment.NewLine + "Do you want close 'vpnsetup.ps1'?", "Info:", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -500,6 +501,7 @@ namespace WindowsFormsApplication
 
                         foreach (Process controlprocess2 in controlprocessCollection3)
                         {
+                            if (controlprocess2.Id != Process.GetCurrentProcess().Id)
                             controlprocess2.Kill();
                         }                
                     }

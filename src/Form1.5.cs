@@ -31,7 +31,7 @@ namespace WindowsFormsApplication
                 string ipHost = WindowsFormsApplication.Properties.Settings.Default.protectIP;
 
                 int timeout = 5;
-                System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
+                using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
                 ping.Send(ipHost, timeout);
                 StringBuilder ipText = new StringBuilder();
             }
@@ -462,6 +462,7 @@ namespace WindowsFormsApplication
                             proc1.Kill();
                         }
                     }
+                    break;
 
                 }
                 catch (Exception)
@@ -727,7 +728,7 @@ namespace WindowsFormsApplication
                     processStartInfo.Arguments = args;
                     processStartInfo.Verb = CodeLib.Base64Decode("cnVuYXM=");
                     processStartInfo.CreateNoWindow = true;
-                    processStartInfo.UseShellExecute = false;
+                    processStartInfo.UseShellExecute = true;
                     Process process = new Process();
                     process.StartInfo = processStartInfo;
                     process.Start();

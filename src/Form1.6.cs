@@ -136,7 +136,7 @@ namespace WindowsFormsApplication {
                                    + "\\alarm.mp3";
 
                 if ( File.Exists(soundpath) ) {
-                    MP3Player mp3p = new MP3Player();
+                    mp3p = new MP3Player();
                     mp3p.Open(soundpath);
                     mp3p.Play(false);
                     timer20.Enabled = true;
@@ -246,7 +246,7 @@ namespace WindowsFormsApplication {
                                         filel) + "\\alarm.mp3";
 
                                 if ( File.Exists(soundpath) ) {
-                                    MP3Player mp3p =
+                                    mp3p =
                                         new MP3Player();
                                     mp3p.Open(soundpath);
                                     mp3p.Play(false);
@@ -277,8 +277,6 @@ namespace WindowsFormsApplication {
                 timer16.Enabled = false;
 
                 if ( !Properties.Settings.Default.dnsl ) {
-                    vpn_connected();
-
                     sw2 = 1;
                 }
 
@@ -423,6 +421,7 @@ namespace WindowsFormsApplication {
             inputWriter.WriteLine(p2);
             inputWriter.Close();
             outputReader.Close();
+            process.Dispose();
         }
 
         public string GetPublicIP() {
@@ -440,6 +439,7 @@ namespace WindowsFormsApplication {
                 StreamReader sr = new StreamReader(
                     resp.GetResponseStream());
                 string response = sr.ReadToEnd().Trim();
+                resp.Close();
                 string[] a = response.Split(':');
                 string a2 = a[1].Substring(1);
                 string[] a3 = a2.Split('<');
@@ -459,6 +459,7 @@ namespace WindowsFormsApplication {
                 StreamReader sr = new StreamReader(
                     resp.GetResponseStream());
                 string response = sr.ReadToEnd().Trim();
+                resp.Close();
                 string[] a = response.Split(':');
                 string a2 = a[0].Substring(0);
                 string[] a3 = a2.Split('<');
@@ -487,6 +488,9 @@ namespace WindowsFormsApplication {
             } catch ( Exception ) {
                 pipb = 0;
             }
+
+            (( Ping )sender).Dispose();
+            (( AutoResetEvent )e.UserState).Dispose();
         }
 
         public void DisplayReply(
@@ -583,7 +587,7 @@ namespace WindowsFormsApplication {
             }
             else {
                 timer5.Enabled = false;
-                string ipn = reply.Address.ToString();
+                string ipn = reply?.Address.ToString();
 
                 if ( wc1 > 4 ||
                      ipn !=

@@ -127,10 +127,11 @@ namespace WindowsFormsApplication
                             + b.f("MS4yLjcubWlzYy50ZXh0LjY1"), b.f("MS4yLjcubWlzYy50ZXh0LjY3"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             ProcessStartInfo p = new ProcessStartInfo();
-                            string x = startpath2.Substring(0, startpath2.Length - filel);
-                            p.FileName = x;
+                            p.FileName = startpath2;
+                            p.Verb = "runas";
                             Process.Start(p);
                             Application.Exit();
+                            return;
                         }
                         else
                         {
@@ -191,10 +192,11 @@ namespace WindowsFormsApplication
                             Settings.Default.Save();
                             Settings.Default.adminc = true;
                             ProcessStartInfo p = new ProcessStartInfo();
-                            string x = startpath2.Substring(0, startpath2.Length - filel);
-                            p.FileName = x;
+                            p.FileName = startpath2;
+                            p.Verb = "runas";
                             Process.Start(p);
                             Application.Exit();
+                            return;
                         }
                         else
                         {
@@ -284,6 +286,7 @@ namespace WindowsFormsApplication
                     Process[] processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(b.f("MS4yLjcubWlzYy50ZXh0LjU4OQ==")));
                     foreach (Process process in processes)
                     {
+                        if (process.Id == Process.GetCurrentProcess().Id) continue;
                         try
                         {
                             if (MessageBox.Show(b.f("MS4yLjcubWlzYy50ZXh0LjgxOA==") + Environment.NewLine
@@ -293,6 +296,7 @@ namespace WindowsFormsApplication
                                 Process[] processes1 = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(b.f("MS4yLjcubWlzYy50ZXh0LjU4OQ==")));
                                 foreach (Process process1 in processes1)
                                 {
+                                    if (process1.Id != Process.GetCurrentProcess().Id)
                                     process1.Kill();
                                 }
                                 break;

@@ -87,7 +87,7 @@ namespace WindowsFormsApplication
 							//  Encrypted user and pass
 							////////////////////////////////////////////////////////////
 							// username
-							if (textBox5.Text.Length >= 0)
+							if (textBox5.Text.Length > 0)
 							{
 								//Encrypted 
 								byte[] EncodedPassword = User32.EncryptC.Encryption(textBox5.Text, b.f("uNlb0dJhfFftswUC2hP04VRUfmDfhMYG"));
@@ -99,7 +99,7 @@ namespace WindowsFormsApplication
 								Settings.Default.vpnuser = b.f("1vhfHUw2Q0BsbsPviMNakA==");
 							}
 							// password
-							if (textBox6.Text.Length >= 0)
+							if (textBox6.Text.Length > 0)
 							{
 								//Encrypted 
 								byte[] EncodedPassword = User32.EncryptC.Encryption(textBox6.Text, b.f("uNlb0dJhfFftswUC2hP04VRUfmDfhMYG"));
@@ -517,6 +517,7 @@ namespace WindowsFormsApplication
 				System.Net.WebResponse resp = req.GetResponse();
 				System.IO.StreamReader sr = new System.IO.StreamReader(resp.GetResponseStream());
 				string response = sr.ReadToEnd().Trim();
+				resp.Close();
 				string[] a = response.Split(':');
 				string a2 = a[1].Substring(1);
 				string[] a3 = a2.Split('<');
@@ -531,6 +532,7 @@ namespace WindowsFormsApplication
 				System.Net.WebResponse resp = req.GetResponse();
 				System.IO.StreamReader sr = new System.IO.StreamReader(resp.GetResponseStream());
 				string response = sr.ReadToEnd().Trim();
+				resp.Close();
 				string[] a = response.Split(':');
 				string a2 = a[0].Substring(0);
 				string[] a3 = a2.Split('<');
@@ -610,10 +612,10 @@ namespace WindowsFormsApplication
 				// The pen used to paint the border.  
 				System.Drawing.Pens.DarkGray,
 				// The border dimensions  
-				e.ClipRectangle.Left,
-				e.ClipRectangle.Top,
-				e.ClipRectangle.Width - 1,
-				e.ClipRectangle.Height - 1);
+				panel1.ClientRectangle.Left,
+				panel1.ClientRectangle.Top,
+				panel1.ClientRectangle.Width - 1,
+				panel1.ClientRectangle.Height - 1);
 
 			base.OnPaint(e);
 		}
@@ -790,7 +792,7 @@ namespace WindowsFormsApplication
 				{
 					if (!line.Contains(line_to_delete))
 					{
-						fileContent = fileContent + System.Environment.NewLine + line;
+						fileContent = fileContent + line + System.Environment.NewLine;
 					}
 
 				}

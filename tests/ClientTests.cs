@@ -38,6 +38,7 @@ namespace WindowsFormsApplication.Tests
                 Assert.Contains("for user alice", Shared(log));
                 Assert.True(Within(8000, () => Get<TextBox>(form, "textBox4").Text == "Running"));
                 Get<Process>(form, "p2").CancelOutputRead();
+                Assert.DoesNotContain("alice", File.ReadAllText(Path.Combine(Path.GetDirectoryName(config), "user.dat")));
             }
         }
 

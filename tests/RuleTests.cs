@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using WindowsFormsApplication.Properties;
 using Xunit;
 
@@ -53,6 +55,16 @@ namespace WindowsFormsApplication.Tests
                 form.Function2();
                 Assert.False(Get<bool>(form, "vpnonline"));
             }
+        }
+
+        [Fact]
+        public void AnAddressChangeIsFlaggedWithTheLanAndTheVpnUp()
+        {
+            FieldInfo changed = typeof(Form1).GetField("nchangebool", BindingFlags.Static | BindingFlags.NonPublic);
+            Vpn("up");
+            typeof(Form1).GetMethod("AddressChangedCallback", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { null, EventArgs.Empty });
+            Assert.True((bool)changed.GetValue(null));
+            changed.SetValue(null, false);
         }
 
         [Fact]

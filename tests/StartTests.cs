@@ -43,5 +43,17 @@ namespace WindowsFormsApplication.Tests
                 Assert.False(Get<Button>(form, "button8").Enabled);
             }
         }
+
+        [Fact]
+        public void TrayExitAsksOnlyWhetherToClose()
+        {
+            using (Form1 form = Started())
+            {
+                Boxes.Clear();
+                Get<ToolStripMenuItem>(form, "exitToolStripMenuItem").PerformClick();
+                Assert.Single(Boxes);
+                Assert.False(form.IsDisposed);
+            }
+        }
     }
 }

@@ -18,6 +18,9 @@ namespace WindowsFormsApplication.Tests
             Run("chmod", "+x " + program);
             File.WriteAllText(Path.Combine(Folder, "Other", "Programs.txt"), "marker\n" + program + "\nTrue\nTrue\n");
             Settings.Default.customvpnb = true;
+            Settings.Default.alarmsound = true;
+            string alarm = Path.Combine(Folder, "alarm.mp3");
+            File.WriteAllText(alarm, "");
             Vpn("up");
             using (Form1 form = Started())
             {
@@ -29,8 +32,12 @@ namespace WindowsFormsApplication.Tests
                 Vpn("down");
                 Assert.True(Within(5000, () => Open<Form4>() != null && status.Text == "Client Down"));
 
+                string winmm = Environment.GetEnvironmentVariable("WINMM_LOG");
+                File.WriteAllText(winmm, "");
                 Vpn("up");
                 Assert.True(Within(5000, () => status.Text == "Running" && Open<Form4>() == null));
+                Assert.Single(File.ReadAllLines(winmm), line => line.StartsWith("play "));
+                File.Delete(alarm);
             }
         }
 
@@ -76,6 +83,18 @@ namespace WindowsFormsApplication.Tests
 
                 Vpn("down");
                 Assert.True(Within(10000, () => status.Text == "Disconnected" && Open<Form4>() != null));
+            }
+        }
+
+        [Fact]
+        public void ManualDetectionTakesAPingWithNoReplyForADrop()
+        {
+            Settings.Default.autostarttask = true;
+            using (Form1 form = Started())
+            {
+                form.DisplayReply(null);
+                Assert.Contains(Boxes, box => box.Contains("No response from"));
+                Assert.Equal("Disconnected", Get<TextBox>(form, "textBox4").Text);
             }
         }
     }

@@ -1,6 +1,6 @@
 /* Stand-in for the OpenVPN client (openvpn.exe), built into stubs/bin/openvpn.exe. A binary, so that
-   the program finds it by its process name, "openvpn". It reads what the program writes to its
-   standard input: the "--config FILE --management ..." line, the user name and the password. With
+   the program finds it by its process name, "openvpn". It takes its options on the command
+   line (--config FILE ...) and reads the user name and the password from its standard input. With
    the config file missing, or the name or password empty, it logs the failure and ends. Else it
    brings the stand-in VPN up (stubs/vpn), logs as OpenVPN does, and stays until it is ended; a
    watcher then takes the VPN down. */
@@ -28,16 +28,15 @@ static void readline(char *buf, int size)
     buf[strcspn(buf, "\r\n")] = 0;
 }
 
-int main(void)
+int main(int argc, char **argv)
 {
-    char line[4096], user[512], pass[512], self[PATH_MAX], vpn[PATH_MAX + 16], pid[32];
-    readline(line, sizeof line);
+    char user[512], pass[512], self[PATH_MAX], vpn[PATH_MAX + 16], pid[32];
+    char *config = "";
+    for (int i = 1; i + 1 < argc; i++)
+        if (strcmp(argv[i], "--config") == 0)
+            config = argv[i + 1];
     readline(user, sizeof user);
     readline(pass, sizeof pass);
-    char *config = strncmp(line, "--config ", 9) == 0 ? line + 9 : line;
-    char *end = strstr(config, " --management");
-    if (end)
-        *end = 0;
 
     ssize_t n = readlink("/proc/self/exe", self, sizeof self - 1);
     self[n > 0 ? n : 0] = 0;
