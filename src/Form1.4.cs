@@ -502,7 +502,7 @@ namespace WindowsFormsApplication
                         foreach (Process controlprocess2 in controlprocessCollection3)
                         {
                             if (controlprocess2.Id != Process.GetCurrentProcess().Id)
-                            controlprocess2.Kill();
+                                controlprocess2.Kill();
                         }                
                     }
                 }

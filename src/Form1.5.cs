@@ -32,7 +32,7 @@ namespace WindowsFormsApplication
 
                 int timeout = 5;
                 using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
-                ping.Send(ipHost, timeout);
+                    ping.Send(ipHost, timeout);
                 StringBuilder ipText = new StringBuilder();
             }
             catch (Exception exc)

@@ -297,7 +297,7 @@ namespace WindowsFormsApplication
                                 foreach (Process process1 in processes1)
                                 {
                                     if (process1.Id != Process.GetCurrentProcess().Id)
-                                    process1.Kill();
+                                        process1.Kill();
                                 }
                                 break;
                             }
