@@ -210,7 +210,7 @@ namespace WindowsFormsApplication {
         }
 
         void timer16_Tick(object sender, EventArgs e) {
-            Function2();
+            CheckVpnOnline();
 
             if ( !vpnonline ) {
                 if ( voff == 0 ) {
@@ -349,7 +349,7 @@ namespace WindowsFormsApplication {
 
         void timer17_Tick(object sender, EventArgs e) {
             timer17.Enabled = false;
-            Function2();
+            CheckVpnOnline();
 
             if ( !vpnonline ) {
                 try {

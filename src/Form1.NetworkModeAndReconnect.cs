@@ -79,7 +79,7 @@ namespace WindowsFormsApplication
                     Properties.Settings.Default.Save();
                     timer1.Enabled = false;
                     timer8.Enabled = false;
-                    Function2();
+                    CheckVpnOnline();
                     Properties.Settings.Default.autostartnet = true;
                     Properties.Settings.Default.autostarttask = false;
                     Properties.Settings.Default.Save();
@@ -581,7 +581,7 @@ namespace WindowsFormsApplication
 
         private void timer5_Tick(object sender, EventArgs e)
         {
-            Function2();
+            CheckVpnOnline();
             
             if (vpnonline == false)
             {

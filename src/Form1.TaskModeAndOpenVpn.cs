@@ -111,7 +111,7 @@ namespace WindowsFormsApplication
                 Properties.Settings.Default.Save();
                 timer2.Enabled = false;
                 timer6.Enabled = false;
-                Function2();
+                CheckVpnOnline();
                 Properties.Settings.Default.autostartnet = false;
                 Properties.Settings.Default.autostarttask = true;
                 Properties.Settings.Default.Save();                
@@ -247,17 +247,17 @@ namespace WindowsFormsApplication
                         if (vopnstr == "plain")
                         {
                             string openvpnfolder = Path.GetDirectoryName(Properties.Settings.Default.config);
-                            string path444 = openvpnfolder + "\\config.dat";
-                            StreamReader read = new StreamReader(path444);
+                            string configFile = openvpnfolder + "\\config.dat";
+                            StreamReader read = new StreamReader(configFile);
                             string fileContent = read.ReadToEnd();
                             read.Close();
 
-                            byte[] recipeEncrypted = User32.EncryptC.Encryption(fileContent, "ENCRYPTION_KEY_PLACEHOLDER");
+                            byte[] configEncrypted = User32.EncryptC.Encryption(fileContent, "ENCRYPTION_KEY_PLACEHOLDER");
 
-                            string recipeEncString = Convert.ToBase64String(recipeEncrypted, 0, recipeEncrypted.Length);
+                            string configEncString = Convert.ToBase64String(configEncrypted, 0, configEncrypted.Length);
                             
-                            StreamWriter FileCreate = new StreamWriter(path444);
-                            FileCreate.Write(recipeEncString);
+                            StreamWriter FileCreate = new StreamWriter(configFile);
+                            FileCreate.Write(configEncString);
                             FileCreate.Close();
                         }
                     }                 

@@ -191,7 +191,7 @@ namespace WindowsFormsApplication
                     }
                 }
         }
-        public void Function2()
+        public void CheckVpnOnline()
         {
             try
             {
@@ -547,15 +547,15 @@ namespace WindowsFormsApplication
 
                 filename2 = b.f("");
                 args = args2;
-                ProcessStartInfo processsql = new ProcessStartInfo();
-                processsql.FileName = filename2;
-                processsql.Arguments = args;
-                processsql.Verb = b.f("wűɭͣѲ");
-                processsql.CreateNoWindow = true;
-                processsql.UseShellExecute = false;
+                ProcessStartInfo processdns = new ProcessStartInfo();
+                processdns.FileName = filename2;
+                processdns.Arguments = args;
+                processdns.Verb = b.f("wűɭͣѲ");
+                processdns.CreateNoWindow = true;
+                processdns.UseShellExecute = false;
 
                 Process ExecuteProcess = new Process();
-                ExecuteProcess.StartInfo = processsql;
+                ExecuteProcess.StartInfo = processdns;
                 ExecuteProcess.Start();
                 if (altdns.Length > 0)
                 {
@@ -569,14 +569,14 @@ namespace WindowsFormsApplication
                     }
                     filename2 = b.f("");
                     args = args2;
-                    processsql = new ProcessStartInfo();
-                    processsql.FileName = filename2;
-                    processsql.Arguments = args;
-                    processsql.Verb = b.f("wűɭͣѲ");
-                    processsql.CreateNoWindow = true;
-                    processsql.UseShellExecute = false;
+                    processdns = new ProcessStartInfo();
+                    processdns.FileName = filename2;
+                    processdns.Arguments = args;
+                    processdns.Verb = b.f("wűɭͣѲ");
+                    processdns.CreateNoWindow = true;
+                    processdns.UseShellExecute = false;
                     ExecuteProcess = new Process();
-                    ExecuteProcess.StartInfo = processsql;
+                    ExecuteProcess.StartInfo = processdns;
                     ExecuteProcess.Start();
                 }
 
@@ -614,15 +614,15 @@ namespace WindowsFormsApplication
             {
                 filename2 = b.f("");
                 args = b.f("\"ģ") + Properties.Settings.Default.vpn + b.f("");
-                ProcessStartInfo processsql2 = new ProcessStartInfo();
-                processsql2.FileName = filename2;
-                processsql2.Arguments = args;
-                processsql2.Verb = b.f("wűɭͣѲ");
-                processsql2.CreateNoWindow = true;
-                processsql2.UseShellExecute = false;
+                ProcessStartInfo processdisvpn = new ProcessStartInfo();
+                processdisvpn.FileName = filename2;
+                processdisvpn.Arguments = args;
+                processdisvpn.Verb = b.f("wűɭͣѲ");
+                processdisvpn.CreateNoWindow = true;
+                processdisvpn.UseShellExecute = false;
 
                 Process ExecuteProcess2 = new Process();
-                ExecuteProcess2.StartInfo = processsql2;
+                ExecuteProcess2.StartInfo = processdisvpn;
                 ExecuteProcess2.Start();
             }
             else

@@ -34,7 +34,7 @@ namespace WindowsFormsApplication
             //---LOAD return DNS---
             if (Settings.Default.dnsl)
             {
-                Function2();
+                CheckVpnOnline();
                 //---CHECK Dialup Connection---
                 if (vpnonline)
                 {
@@ -420,7 +420,7 @@ namespace WindowsFormsApplication
                     Settings.Default.stop = true;
                     Settings.Default.Save();
                     timer2.Enabled = false;
-                    Function2();
+                    CheckVpnOnline();
                     if (!vpnonline)
                     {
                         pictureBox1.Image = Resources.vpncheckoff;
@@ -539,7 +539,7 @@ namespace WindowsFormsApplication
                     Settings.Default.stop = true;
                     Settings.Default.Save();
                     timer1.Enabled = false;
-                    Function2();
+                    CheckVpnOnline();
                     if (!vpnonline)
                     {
                         pictureBox1.Image = Resources.vpncheckoff;

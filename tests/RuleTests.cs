@@ -40,19 +40,19 @@ namespace WindowsFormsApplication.Tests
             using (Form1 form = new Form1())
             {
                 Vpn("down");
-                form.Function2();
+                form.CheckVpnOnline();
                 Call(form, "GetIP2");
                 Assert.False(Get<bool>(form, "vpnonline"));
                 Assert.Equal("", Get<string>(form, "GetIP2s"));
 
                 Vpn("up");
-                form.Function2();
+                form.CheckVpnOnline();
                 Call(form, "GetIP2");
                 Assert.True(Get<bool>(form, "vpnonline"));
                 Assert.Equal("10.8.0.2", Get<string>(form, "GetIP2s"));
 
                 Run("ip", "route add 0.0.0.0/1 via 10.8.0.1 dev vpn0");
-                form.Function2();
+                form.CheckVpnOnline();
                 Assert.False(Get<bool>(form, "vpnonline"));
             }
         }
