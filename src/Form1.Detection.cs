@@ -443,9 +443,7 @@ namespace WindowsFormsApplication {
                 string[] a = response.Split(':');
                 string a2 = a[1].Substring(1);
                 string[] a3 = a2.Split('<');
-                string a4 = a3[0];
-
-                return a4;
+                return a3[0];
             }
             catch ( Exception ) {
                 string url =
@@ -461,11 +459,8 @@ namespace WindowsFormsApplication {
                 string response = sr.ReadToEnd().Trim();
                 resp.Close();
                 string[] a = response.Split(':');
-                string a2 = a[0].Substring(0);
-                string[] a3 = a2.Split('<');
-                string a4 = a3[0];
-
-                return a4;
+                string[] a3 = a[0].Split('<');
+                return a3[0];
             }
         }
 

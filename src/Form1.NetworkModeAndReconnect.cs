@@ -115,8 +115,7 @@ namespace WindowsFormsApplication
                                 timer14.Enabled = true;
                             }
 
-                            Form4 f4eo = null;
-                            f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
+                            Form4 f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
                             if (f4eo != null) { f4eo.Close(); }
                             pictureBox1.Image = Properties.Resources.vpncheckon;
                             button7.Image = Properties.Resources.button2d;
@@ -290,8 +289,7 @@ namespace WindowsFormsApplication
 
             if (Properties.Settings.Default.notifywindow == true)
             {
-                Form4 f4eo = null;
-                f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
+                Form4 f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
                 if (f4eo == null)
                 {
                     if (Properties.Settings.Default.alarmsound == true)
@@ -363,8 +361,7 @@ namespace WindowsFormsApplication
             {
                 timer14.Enabled = false;
                 exittasks();
-                Form4 f4eo = null;
-                f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
+                Form4 f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
                 if (f4eo == null)
                 {
                     f4eo = new Form4();
@@ -592,8 +589,7 @@ namespace WindowsFormsApplication
                 {
                     if (Properties.Settings.Default.cnoti == false)
                     {
-                        Form4 f4eo = null;
-                        f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
+                        Form4 f4eo = (Form4)IsFormAlreadyOpen(typeof(Form4));
                         if (f4eo == null)
                         {
                             f4eo = new Form4();

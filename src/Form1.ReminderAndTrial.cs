@@ -15,7 +15,6 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Management;
 using User32;
-using System.Text;
 using Microsoft.Win32;
 using System.Security.Cryptography;
 
@@ -33,7 +32,6 @@ namespace WindowsFormsApplication
                 int timeout = 5;
                 using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
                     ping.Send(ipHost, timeout);
-                StringBuilder ipText = new StringBuilder();
             }
             catch (Exception exc)
             {
@@ -58,8 +56,7 @@ namespace WindowsFormsApplication
                 //wszystkie wersje Windows XP
 
                 ArrayList range = new ArrayList();
-                string strHostName = "";
-                strHostName = System.Net.Dns.GetHostName();
+                string strHostName = System.Net.Dns.GetHostName();
                 IPHostEntry iphostentry = System.Net.Dns.GetHostEntry(strHostName);
                 IPAddress[] aryIP = iphostentry.AddressList;
                 for (int i = 0; i < aryIP.Length; i++)
@@ -86,8 +83,7 @@ namespace WindowsFormsApplication
             if (Environment.OSVersion.Version.Major >= 6)
             {
                 ArrayList range = new ArrayList();
-                string strHostName = "";
-                strHostName = System.Net.Dns.GetHostName();
+                string strHostName = System.Net.Dns.GetHostName();
                 IPHostEntry iphostentry = System.Net.Dns.GetHostEntry(strHostName);
                 IPAddress[] aryIP = iphostentry.AddressList;
                 for (int i = 0; i < aryIP.Length; i++)

@@ -302,9 +302,7 @@ namespace WindowsFormsApplication
                 }
             }
 
-            {
-                GetIP2();
-            }
+            GetIP2();
 
             if (GetIP1s == GetIP2s)
             {
@@ -318,8 +316,7 @@ namespace WindowsFormsApplication
             timer19.Enabled = false;
             if (Properties.Settings.Default.notifywindow == true)
             {
-                Form4 f4 = null;
-                f4 = (Form4)IsFormAlreadyOpen(typeof(Form4));
+                Form4 f4 = (Form4)IsFormAlreadyOpen(typeof(Form4));
                 if (f4 == null)
                 {
                     if (Properties.Settings.Default.alarmsound == true)

@@ -126,7 +126,7 @@ namespace WindowsFormsApplication
 								if (vopnstr == b.f("juBgRUZ2gnUzsvf3tCCJGA=="))
 								{
 									// Read the whole file.
-									System.IO.StreamReader file = new System.IO.StreamReader(@criptFile);
+									System.IO.StreamReader file = new System.IO.StreamReader(criptFile);
 									string lines_config = file.ReadToEnd();
 									file.Close();
 
@@ -170,26 +170,23 @@ namespace WindowsFormsApplication
 				}
 
 				// systemTimer interval 
-				Decimal num = Convert.ToDecimal(textBox1.Text) * 1000;
-				int num1 = (int)num;
-
-				Settings.Default.interval = num1;
+				Settings.Default.interval = (int)(Convert.ToDecimal(textBox1.Text) * 1000);
 				Settings.Default.Save();
 
 				if (Convert.ToDecimal(textBox1.Text) > 1)
 				{
 					label1.Text = b.f("oicOKAAHw6yn94KtX6wXzg==");
 				}
-				if (Convert.ToDecimal(textBox1.Text) == (decimal)1)
+				if (Convert.ToDecimal(textBox1.Text) == 1)
 				{
 					label1.Text = b.f("oicOKAAHw6yn94KtX6wXzg==");
 					return;
 				}
-				if (Convert.ToDecimal(textBox1.Text) == (decimal)0.1)
+				if (Convert.ToDecimal(textBox1.Text) == 0.1m)
 				{
 					label1.Text = b.f("0Z2RGypTiLs/IHaFp27p+Q==");
 				}
-				if (Convert.ToDecimal(textBox1.Text) > (decimal)0.1)
+				if (Convert.ToDecimal(textBox1.Text) > 0.1m)
 				{
 					label1.Text = b.f("oicOKAAHw6yn94KtX6wXzg==");
 				}
@@ -521,8 +518,7 @@ namespace WindowsFormsApplication
 				string[] a = response.Split(':');
 				string a2 = a[1].Substring(1);
 				string[] a3 = a2.Split('<');
-				string a4 = a3[0];
-				return a4;
+				return a3[0];
 
 			}
 			catch (Exception)
@@ -534,10 +530,8 @@ namespace WindowsFormsApplication
 				string response = sr.ReadToEnd().Trim();
 				resp.Close();
 				string[] a = response.Split(':');
-				string a2 = a[0].Substring(0);
-				string[] a3 = a2.Split('<');
-				string a4 = a3[0];
-				return a4;
+				string[] a3 = a[0].Split('<');
+				return a3[0];
 			}
 		}
 
