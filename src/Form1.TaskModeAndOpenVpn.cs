@@ -305,8 +305,8 @@ namespace WindowsFormsApplication
                                 StreamReader read = new StreamReader(path1);
                                 string fileContent = read.ReadToEnd();
                                 read.Close();
-                                string recipeDesString = User32.EncryptC.Decryption(fileContent, "ENCRYPTION_KEY_PLACEHOLDER");
-                                StringReader file8 = new StringReader(recipeDesString);
+                                string userDesString = User32.EncryptC.Decryption(fileContent, "ENCRYPTION_KEY_PLACEHOLDER");
+                                StringReader file8 = new StringReader(userDesString);
                                 while ((line = file8.ReadLine()) != null)
                                 {
                                     counter10++;
@@ -396,9 +396,9 @@ namespace WindowsFormsApplication
                                 StreamReader read = new StreamReader(path1);
                                 string fileContent = read.ReadToEnd();
                                 read.Close();
-                                string recipeDesString = User32.EncryptC.Decryption(fileContent, "ENCRYPTION_KEY_PLACEHOLDER");
+                                string userDesString = User32.EncryptC.Decryption(fileContent, "ENCRYPTION_KEY_PLACEHOLDER");
                                 StreamWriter FileCreate = new StreamWriter(path1);
-                                FileCreate.Write(recipeDesString);
+                                FileCreate.Write(userDesString);
                                 FileCreate.Close();
                             }
                         }
